@@ -83,12 +83,19 @@ public class JobTests {
 		// 200 * -0.5 * 0.1 s = -10 degrees; z is sin(angle / 2)
 		Assert.Equal(-0.0872, Find("cursor").transform.rotation.z, 3);
 		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-		// the push, 0.18 either way before 2 s: 200 * 0.18 * 0.1 s = 3.6 degrees
+		// the push, 0.18 before 2 s, left or right at random: 200 * 0.18 * 0.1 s = 3.6 degrees
 		Input.acceleration = Vector3.zero;
 		Engine.Frame(1.6f);
 		Find("cursor").transform.rotation = new Quaternion(0, 0, 0, 1);
 		Engine.Frame(0.1f);
 		Assert.Equal(0.0314, Math.Abs(Find("cursor").transform.rotation.z), 3);
+		int left = 0;
+		for (int i = 0; i < 16; i++) {
+			Find("cursor").transform.rotation = new Quaternion(0, 0, 0, 1);
+			Engine.Frame(1.0f);
+			if (Find("cursor").transform.rotation.z < 0) left++;
+		}
+		Assert.InRange(left, 1, 15);
 	}
 
 	[Theory]
