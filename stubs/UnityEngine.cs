@@ -66,8 +66,8 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 
-		internal void Call (string method) {
-			GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(this, null);
+		internal object Call (string method) {
+			return GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(this, null);
 		}
 
 		public void Invoke (string method, float time) {
@@ -84,7 +84,7 @@ namespace UnityEngine {
 
 		// Runs the coroutine at once up to its first yield; the frame loop resumes it from the next frame on.
 		public void StartCoroutine (string method) {
-			IEnumerator routine = (IEnumerator)GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null);
+			IEnumerator routine = (IEnumerator)Call(method);
 			Engine.Routine r = new Engine.Routine { behaviour = this, routine = routine, frame = Engine.frame };
 			Engine.routines.Add(r);
 			if (!routine.MoveNext()) Engine.routines.Remove(r);
@@ -169,15 +169,19 @@ namespace UnityEngine {
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
+		public static Vector3 operator * (Vector3 a, float d) {
+			return new Vector3(a.x * d, a.y * d, a.z * d);
+		}
+
 		// Critically damped ease toward target: the exact solution of the spring over one frame.
 		public static Vector3 SmoothDamp (Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime) {
 			float omega = 2.0f / Math.Max(0.0001f, smoothTime);
 			float t = Time.deltaTime;
 			float e = (float)Math.Exp(-omega * t);
-			Vector3 c = current - target, v = currentVelocity;
-			Vector3 k = new Vector3(v.x + omega * c.x, v.y + omega * c.y, v.z + omega * c.z);
-			currentVelocity = new Vector3((v.x - omega * k.x * t) * e, (v.y - omega * k.y * t) * e, (v.z - omega * k.z * t) * e);
-			return new Vector3(target.x + (c.x + k.x * t) * e, target.y + (c.y + k.y * t) * e, target.z + (c.z + k.z * t) * e);
+			Vector3 c = current - target;
+			Vector3 k = currentVelocity + c * omega;
+			currentVelocity = (currentVelocity - k * (omega * t)) * e;
+			return target + (c + k * t) * e;
 		}
 	}
 
