@@ -23,6 +23,7 @@ public class GameController : MonoBehaviour {
 	private bool fall = false;
 
 	private Vector3 originalCamPos;
+	private Vector3 originalSculpturePos;
 	private float distance = 0;
 
 	public Boy boy;
@@ -46,6 +47,7 @@ public class GameController : MonoBehaviour {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		originalCamPos = Camera.main.transform.position;
 		sculptureAnimator = sculpture.GetComponent<Animator>();
+		originalSculpturePos = sculpture.transform.position;
 		// A new random push is chosen every second, starting 1.5 s in, until Fall cancels it.
 		InvokeRepeating("AddForce", 1.5f, 1.0f);
 	}
@@ -159,8 +161,8 @@ public class GameController : MonoBehaviour {
 				girl.Affraid();
 			}
 			else if(angle < maxRotationVibrate && angle > -maxRotationVibrate) {
-				// Stopping all coroutines first keeps only one camera shake running, but Shake()
-				// then stops it again and starts only the sculpture shake.
+				// Stopping all coroutines first keeps only one camera shake running; Shake() then
+				// restarts the sculpture shake beside it.
 				StopAllCoroutines();
 				StartCoroutine("CameraShake");
 				Shake();
@@ -203,7 +205,7 @@ public class GameController : MonoBehaviour {
 	public void Shake () {
 		//	shake sculpture
 		Debug.Log("Shake");
-		StopAllCoroutines();
+		StopCoroutine("SculptureShake");
 		StartCoroutine("SculptureShake");
 	}
 
@@ -214,8 +216,6 @@ public class GameController : MonoBehaviour {
 	private IEnumerator CameraShake ()
 	{
 		float elapsed = 0.0f;
-		
-		Vector3 originalCamPos = Camera.main.transform.position;
 		
 		while (elapsed < duration) {
 			elapsed += Time.deltaTime;
@@ -241,7 +241,6 @@ public class GameController : MonoBehaviour {
 	private IEnumerator SculptureShake ()
 	{		
 		float elapsed = 0.0f;
-		Vector3 originalSculpturePos = sculpture.transform.position;
 		
 		while (elapsed < duration) {
 			elapsed += Time.deltaTime;

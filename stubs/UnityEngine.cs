@@ -85,9 +85,13 @@ namespace UnityEngine {
 		// Runs the coroutine at once up to its first yield; the frame loop resumes it from the next frame on.
 		public void StartCoroutine (string method) {
 			IEnumerator routine = (IEnumerator)Call(method);
-			Engine.Routine r = new Engine.Routine { behaviour = this, routine = routine, frame = Engine.frame };
+			Engine.Routine r = new Engine.Routine { behaviour = this, method = method, routine = routine, frame = Engine.frame };
 			Engine.routines.Add(r);
 			if (!routine.MoveNext()) Engine.routines.Remove(r);
+		}
+
+		public void StopCoroutine (string method) {
+			Engine.routines.RemoveAll(r => r.behaviour == this && r.method == method);
 		}
 
 		public void StopAllCoroutines () {
@@ -98,7 +102,7 @@ namespace UnityEngine {
 	// The frame loop and scene loading that the engine does around the scripts.
 	public static class Engine {
 		internal class Call { public MonoBehaviour behaviour; public string method; public float due, rate; }
-		internal class Routine { public MonoBehaviour behaviour; public IEnumerator routine; public int frame; }
+		internal class Routine { public MonoBehaviour behaviour; public string method; public IEnumerator routine; public int frame; }
 
 		// Code that builds each scene, by index.
 		public static Dictionary<int, Action> scenes = new Dictionary<int, Action>();

@@ -125,9 +125,21 @@ public class JobTests {
 		Assert.Equal(vibrates, log.ToString().Contains("Vibrate"));
 	}
 
+	// Held in the vibrate band, then back to stand: both shakes end where they started.
+	[Fact]
+	public void ShakesPutTheSculptureAndCameraBack () {
+		Game(0.45f);
+		Find("Main Camera").GetComponent<SmoothCamera2D>().target = null;
+		Run(3);
+		Find("cursor").transform.rotation = new Quaternion(0, 0, 0, 1);
+		Run(20);
+		Assert.Equal(Vector3.zero, Find("sculpture").transform.position);
+		Assert.Equal(new Vector3(0, 0, -10), Find("Main Camera").transform.position);
+	}
+
 	[Fact]
 	public void GameOverOnceThenTheEndScreenShowsTheTime () {
-		GameController game = Game(0.5f);
+		GameController game = Game(0.2f);
 		Engine.Frame(0.1f);
 		Find("cursor").transform.rotation = new Quaternion(0, 0, 0.6f, 0.8f);
 		Engine.Frame(0.1f);
