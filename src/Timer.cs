@@ -7,8 +7,6 @@ public class Timer : MonoBehaviour {
 	private Text text; 
 	public bool stop = false; // controls if the timer should stop...
 
-	public Timer () {}
-
 	// Use this for initialization
 	public void Start () {
 		text = GetComponent<Text>();
